@@ -677,7 +677,9 @@ namespace Melvenor.ScanApp.Ex.Image
         {
             int rowsNumber = img1.Rows;
             int colsNumber = img1.Cols;
-            int channel = img1.NumberOfChannels;
+            // img2 is BGR whatever the source's channel count, so all three of its channels are
+            // scaled.
+            int channel = 3;
 
             Image<Bgr, byte> img = img1.ToImage<Bgr, Byte>();
             Image<Bgr, byte> img2 = img.Clone();
@@ -687,8 +689,6 @@ namespace Melvenor.ScanApp.Ex.Image
                 {
                     for (int c = 0; c < colsNumber; c++)
                     {
-                        // The loop runs over the channel count of the source Mat, while img2 is
-                        // always 3-channel BGR; a 4-channel source would index outside the data.
                         img2.Data[r, c, j] = (byte)(Math.Min(255, Math.Max(0, (int)(img.Data[r, c, j] * Math.Pow(2, pow)))));
                     }
                 }
