@@ -54,7 +54,7 @@ namespace Melvenor.ScanApp.Ex
             {
                 if (_keyValuePairs.Count > index)
    {
-                    _keyValuePairs.Values[index] = value;
+                    _keyValuePairs[_keyValuePairs.Keys[index]] = value;
                 }
             }
         }
@@ -86,9 +86,10 @@ namespace Melvenor.ScanApp.Ex
         public void Add(String key, String value, String commont)
         {
             // The key goes in first, so a duplicate or null key throws before a comment is
-            // appended, and both lists keep the same count.
+            // inserted, and the comment goes in at the key's sorted index, so both lists keep the
+            // same count and order.
             _keyValuePairs.Add(key, value);
-            _commentList.Add(commont);
+            _commentList.Insert(_keyValuePairs.IndexOfKey(key), commont);
         }
         public override string ToString()
         {

@@ -146,9 +146,11 @@ namespace Melvenor.ScanApp.Ex.Image
                 {
                     Matrix mtrx2 = new Matrix();
                     // The path points are centred on the origin, so shifting by half the new size
-                    // puts the rotated image in the middle of the canvas.
+                    // puts the rotated image in the middle of the canvas. The shift is applied to
+                    // the points, since libgdiplus ignores the Graphics transform when drawing
+                    // onto three points.
                     mtrx2.Translate(bmp.Width / 2, bmp.Height / 2, MatrixOrder.Append);
-                    g.Transform = mtrx2;
+                    mtrx2.TransformPoints(pts);
                     g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
                     g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                     g.DrawImage(img, pts);
@@ -278,6 +280,8 @@ namespace Melvenor.ScanApp.Ex.Image
                     pdfCopy.AddPage(pdfImportedPage);
                 }
                 pdfDocument.Close();
+                // iTextSharp.LGPLv2.Core's PdfCopy leaves the stream it was given open.
+                pdfMergeFileStream.Close();
                 // Only the last reader opened is closed here; when an insert file is given, the
                 // reader of the source PDF is not closed.
                 pdfReader.Close();
