@@ -48,16 +48,19 @@ namespace Emgu.CV.Util
 
         /// <summary>
         /// Reads the bitmap's rows, stride and all, in that format; or, given packed bytes, writes
-        /// them in.
+        /// them in and gives null.
         /// </summary>
         private static byte[] LockedBytes(Bitmap bmp, PixelFormat format, byte[] packed)
         {
             BitmapData data = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height),
                 packed == null ? ImageLockMode.ReadOnly : ImageLockMode.WriteOnly, format);
-            byte[] rows = new byte[data.Stride * bmp.Height];
+            byte[] rows = null;
             int width = bmp.Width * (Image.GetPixelFormatSize(format) / 8);
             if (packed == null)
+            {
+                rows = new byte[data.Stride * bmp.Height];
                 Marshal.Copy(data.Scan0, rows, 0, rows.Length);
+            }
             else
                 for (int y = 0; y < bmp.Height; y++)
                     Marshal.Copy(packed, y * width, data.Scan0 + y * data.Stride, width);
