@@ -55,7 +55,7 @@ namespace Emgu.CV
                     for (int k = 0; k < channels; k++)
                         for (int i = 0; i < kernelSize; i++)
                             across[r, c, k] += kernel[i] / sum * data[r, Reflect(c + i - half, cols), k];
-            Image<TColor, TDepth> result = Clone();
+            Image<TColor, TDepth> result = new Image<TColor, TDepth>(rows, cols, new byte[data.Length]);
             for (int r = 0; r < rows; r++)
                 for (int c = 0; c < cols; c++)
                     for (int k = 0; k < channels; k++)

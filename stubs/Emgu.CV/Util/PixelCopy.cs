@@ -13,9 +13,7 @@ namespace Emgu.CV.Util
         /// </summary>
         public static byte[] FromBitmap(Bitmap bmp, int channels)
         {
-            PixelFormat format = channels == 1 ? PixelFormat.Format8bppIndexed
-                : channels == 4 ? PixelFormat.Format32bppArgb : PixelFormat.Format24bppRgb;
-            byte[] rows = LockedBytes(bmp, format, null);
+            byte[] rows = LockedBytes(bmp, FormatOf(channels), null);
             byte[] bytes = new byte[bmp.Width * bmp.Height * channels];
             int stride = rows.Length / bmp.Height;
             Color[] palette = channels == 1 ? bmp.Palette.Entries : null;
@@ -32,8 +30,7 @@ namespace Emgu.CV.Util
         /// <summary>Builds a bitmap from packed channels: 1 gives 8-bit gray, 3 colour, 4 with alpha.</summary>
         public static Bitmap ToBitmap(int rows, int cols, int channels, byte[] bytes)
         {
-            PixelFormat format = channels == 1 ? PixelFormat.Format8bppIndexed
-                : channels == 4 ? PixelFormat.Format32bppArgb : PixelFormat.Format24bppRgb;
+            PixelFormat format = FormatOf(channels);
             Bitmap bmp = new Bitmap(cols, rows, format);
             if (channels == 1)
             {
@@ -44,6 +41,13 @@ namespace Emgu.CV.Util
             }
             LockedBytes(bmp, format, bytes);
             return bmp;
+        }
+
+        /// <summary>The pixel format that holds that many 8-bit channels.</summary>
+        private static PixelFormat FormatOf(int channels)
+        {
+            return channels == 1 ? PixelFormat.Format8bppIndexed
+                : channels == 4 ? PixelFormat.Format32bppArgb : PixelFormat.Format24bppRgb;
         }
 
         /// <summary>
