@@ -652,7 +652,7 @@ namespace Melvenor.ScanApp.Ex
         }
         #endregion 构造函数
         /// <summary>
-        /// Reads &lt;BaseDirectory&gt;&lt;language&gt;.xml and adds each child of the root element.
+        /// Reads &lt;BaseDirectory&gt;&lt;language&gt;.xml and adds each child element of the root.
         /// Entries are only added, never replaced, so calling it twice on one instance throws on
         /// the first repeated name.
         /// </summary>
@@ -667,9 +667,8 @@ namespace Melvenor.ScanApp.Ex
             // A missing or malformed file throws here, before anything is added, so every field
             // keeps its built-in text.
             xmlDoc.Load(path);
-            // Every child node counts, comments and text nodes included. The key is the node's
-            // Name, which is "#comment" for a comment.
-            foreach (XmlNode xn in xmlDoc.DocumentElement.ChildNodes)
+            // Only the root's child elements are texts, keyed by their names; comments are not.
+            foreach (XmlNode xn in xmlDoc.DocumentElement.SelectNodes("*"))
             {
                 // Add rejects a repeated name, which stops the load; names added before it stay.
                 DicLanguage.Add(xn.Name, xn.InnerText);

@@ -60,6 +60,7 @@ namespace Melvenor.ScanApp.Ex.Image
                 Graphics gs = Graphics.FromImage(retbitmap);
                 targRect = new Rectangle(0, 0, Convert.ToInt32(srcbitmap.Width * 1.0 * multiple), Convert.ToInt32(srcbitmap.Height * 1.0 * multiple));
                 gs.DrawImage(srcbitmap, targRect);
+                gs.Dispose();
                 return retbitmap;
             }
             else if (multiple > 0)
@@ -68,6 +69,7 @@ namespace Melvenor.ScanApp.Ex.Image
                 Graphics gs = Graphics.FromImage(retbitmap);
                 targRect = new Rectangle(0, 0, Convert.ToInt32(srcbitmap.Width * 1.0 * multiple), Convert.ToInt32(srcbitmap.Height * 1.0 * multiple));
                 gs.DrawImage(srcbitmap, targRect);
+                gs.Dispose();
                 return retbitmap;
             }
             else
@@ -94,6 +96,7 @@ namespace Melvenor.ScanApp.Ex.Image
                 Graphics gs = Graphics.FromImage(retbitmap);
                 targRect = new Rectangle(0, 0, Convert.ToInt32(srcbitmap.Width * 1.0 * multiple), Convert.ToInt32(srcbitmap.Height * 1.0 * multiple));
                 gs.DrawImage(srcbitmap, targRect);
+                gs.Dispose();
                 return retbitmap;
             }
             else if (multiple > 0)
@@ -102,6 +105,7 @@ namespace Melvenor.ScanApp.Ex.Image
                 Graphics gs = Graphics.FromImage(retbitmap);
                 targRect = new Rectangle(0, 0, Convert.ToInt32(srcbitmap.Width * 1.0 * multiple), Convert.ToInt32(srcbitmap.Height * 1.0 * multiple));
                 gs.DrawImage(srcbitmap, targRect);
+                gs.Dispose();
                 return retbitmap;
             }
             else
@@ -203,9 +207,18 @@ namespace Melvenor.ScanApp.Ex.Image
 
             foreach (string str in arr)
             {
-                // GetInstance throws for unreadable files rather than returning null, and that
-                // leaves the document and stream unclosed.
-                iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(str);
+                iTextSharp.text.Image img;
+                try
+                {
+                    img = iTextSharp.text.Image.GetInstance(str);
+                }
+                catch (Exception)
+                {
+                    // GetInstance throws for unreadable files rather than returning null; the
+                    // stream is closed so the unfinished PDF is not left open.
+                    fs.Close();
+                    throw;
+                }
                 if (img != null)
                 {
                     // Only images larger than A4 are scaled down; smaller ones keep their size,
@@ -222,8 +235,10 @@ namespace Melvenor.ScanApp.Ex.Image
                     nImageCount++;
                 }
             }            
-            // Closing the Document also closes the writer and the FileStream it was given.
+            // Closing the Document also closes the writer; iTextSharp.LGPLv2.Core's writer leaves
+            // the FileStream it was given open.
             f.Close();
+            fs.Close();
             LogHelper.Init().WriterLog(string.Format("Image to pdf file ok! Image count:{0}", nImageCount));
         } //end
 
@@ -274,7 +289,8 @@ namespace Melvenor.ScanApp.Ex.Image
                 if (insertSrcPath != null)
                 {
                     // Only the first page of the inserted PDF is appended, after every page of the
-                    // source.
+                    // source, whose pages are already copied, so its reader is closed first.
+                    pdfReader.Close();
                     pdfReader = new PdfReader(insertSrcPath);
                     pdfImportedPage = pdfCopy.GetImportedPage(pdfReader, 1);
                     pdfCopy.AddPage(pdfImportedPage);
@@ -282,8 +298,6 @@ namespace Melvenor.ScanApp.Ex.Image
                 pdfDocument.Close();
                 // iTextSharp.LGPLv2.Core's PdfCopy leaves the stream it was given open.
                 pdfMergeFileStream.Close();
-                // Only the last reader opened is closed here; when an insert file is given, the
-                // reader of the source PDF is not closed.
                 pdfReader.Close();
             }
             catch (Exception)
@@ -614,9 +628,12 @@ namespace Melvenor.ScanApp.Ex.Image
                         if (O != null) { O.Dispose(); O = null; }
                     }
                 }
-                // new Bitmap(path) keeps the file locked while the bitmap is alive, and the
-                // temporary BMP files are not deleted here.
-                return new Bitmap(sOutFile);
+                // The result is read through memory, so no temporary BMP file stays locked and
+                // both are deleted.
+                Bitmap result = new Bitmap(new MemoryStream(File.ReadAllBytes(sOutFile)));
+                File.Delete(input);
+                File.Delete(sOutFile);
+                return result;
             }
             catch (Exception ex)
             {
@@ -659,7 +676,10 @@ namespace Melvenor.ScanApp.Ex.Image
                     }
                 }
 
-                return new Bitmap(sOutFile);
+                Bitmap result = new Bitmap(new MemoryStream(File.ReadAllBytes(sOutFile)));
+                File.Delete(input);
+                File.Delete(sOutFile);
+                return result;
             }
             catch (Exception ex)
             {
@@ -816,7 +836,7 @@ namespace Melvenor.ScanApp.Ex.Image
                 LogHelper.Init().WriteDetailLog("RgbToGray");
                 var width = original.Width;
                 var height = original.Height;
-                System.Drawing.Imaging.BitmapData bd = original.LockBits(new Rectangle(0, 0, width, height), System.Drawing.Imaging.ImageLockMode.ReadOnly, original.PixelFormat);
+                System.Drawing.Imaging.BitmapData bd = original.LockBits(new Rectangle(0, 0, width, height), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
                 var stride_o = bd.Stride;
                 int nSize = stride_o * height;
                 byte[] pixels = new byte[nSize];
@@ -832,8 +852,8 @@ namespace Melvenor.ScanApp.Ex.Image
                     int n_offset = (int)(i * stride_n);
                     for (int j = 0; j < width; j++)
                     {
-                        // Copies the first byte of each pixel, blue in a 24bpp layout, and skips
-                        // two more; this assumes the source is 3 bytes per pixel.
+                        // Copies the first byte of each pixel, blue in the 24bpp layout the bits
+                        // are locked in, and skips the other two.
                         o_pixels[n_offset++] = pixels[o_offset++];
                         o_offset++;
                         o_offset++;
@@ -859,9 +879,9 @@ namespace Melvenor.ScanApp.Ex.Image
                 bmp_gray.SetResolution(original.HorizontalResolution, original.VerticalResolution);
                 return bmp_gray;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                LogHelper.Init().WriteWarnLog(ex.ToString());
             }
             return null;
         }
@@ -910,9 +930,9 @@ namespace Melvenor.ScanApp.Ex.Image
                     int amountWhite = 0;
                     int sumBlack = 0;
                     int amountBlack = 0;
-                    // Averages the levels below the current threshold, weighted by their pixel
-                    // counts; the level equal to the threshold is counted in neither group, and
-                    // neither are levels at or above black.
+                    // Averages the levels below the current threshold, and those above it up to
+                    // black, weighted by their pixel counts; the level equal to the threshold is
+                    // counted in neither group.
                     for (int i2 = white; i2 < oldHB; ++i2)
                     {
                         sumWhite += i[i2] * i2;
@@ -922,7 +942,7 @@ namespace Melvenor.ScanApp.Ex.Image
                     // == black, this integer division throws DivideByZeroException, the catch logs
                     // it, and the method returns null.
                     int whiteHB = sumWhite / amountWhite;
-                    for (int i3 = oldHB + 1; i3 < black; ++i3)
+                    for (int i3 = oldHB + 1; i3 <= black; ++i3)
                     {
                         sumBlack += i[i3] * i3;
                         amountBlack += i[i3];
@@ -1153,6 +1173,8 @@ namespace Melvenor.ScanApp.Ex.Image
             int Hsize = GetDeviceCaps(hdc, 4);   //   屏幕水平大小     
             int Hpixels = GetDeviceCaps(hdc, 8);   //   屏幕水平分辨率     
             g.ReleaseHdc(hdc);
+            g.Dispose();
+            panel.Dispose();
 
             // Example: a 1920-pixel, 508 mm screen gives about 3.78 px/mm, so 10 mm becomes about
             // 37.8 px.
@@ -1337,7 +1359,7 @@ namespace Melvenor.ScanApp.Ex.Image
             if (original != null)
             {
                 Rectangle rect = new Rectangle(0, 0, original.Width, original.Height);
-                BitmapData bmpData = original.LockBits(rect, ImageLockMode.ReadOnly, original.PixelFormat);
+                BitmapData bmpData = original.LockBits(rect, ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
                 int width = bmpData.Width;
                 int height = bmpData.Height;
                 int stride = bmpData.Stride;
@@ -1354,8 +1376,7 @@ namespace Melvenor.ScanApp.Ex.Image
                     for (int j = 0; j < width; j++)
                     {
                         // Skips blue and green and keeps the third byte of each BGR triple, the
-                        // red channel; offset assumes 3 bytes per pixel, so the source must be
-                        // 24bpp even though it is locked in its own format.
+                        // red channel; the bits are locked as 24bpp, 3 bytes per pixel.
                         nPos += 2;
                         rawValues[nRawPos++] = (byte)(pixels[nPos++]);
                     }
@@ -1537,7 +1558,7 @@ namespace Melvenor.ScanApp.Ex.Image
 
                             //   resolutionType == 2 implies that the units are dots/cm not dots/inch  
                             if (resolutionType == 2)
-                                dpi = (int)Math.Round(dpi / 2.56);
+                                dpi = (int)Math.Round(dpi / 2.54);
 
                             // JFIF stores density big-endian, so the little-endian bytes from
                             // BitConverter are reversed; values above 32767 would not fit the

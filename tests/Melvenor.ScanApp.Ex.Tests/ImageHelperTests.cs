@@ -71,6 +71,11 @@ namespace Melvenor.ScanApp.Ex.Tests
             Assert.Same(bmp, result);
             AssertColor(0, 0, 0, result.GetPixel(1, 0));
             AssertColor(255, 255, 255, result.GetPixel(2, 0));
+
+            // A page of pure black and white keeps its two levels.
+            Bitmap twoLevels = ImageHelper.ToHB(Columns(0, 255));
+            AssertColor(0, 0, 0, twoLevels.GetPixel(0, 0));
+            AssertColor(255, 255, 255, twoLevels.GetPixel(1, 0));
         }
 
         [Fact]
@@ -138,17 +143,22 @@ namespace Melvenor.ScanApp.Ex.Tests
         [Fact]
         public void GrayscaleConversionsKeepTheirChannelAndTheDpi()
         {
-            Bitmap colour = Filled(5, 3, Color.FromArgb(30, 90, 150));
-
-            foreach (Bitmap gray in new[] { ImageHelper.RGB2Gray(colour), ImageHelper.RgbToGray(colour) })
+            foreach (PixelFormat format in new[] { PixelFormat.Format24bppRgb, PixelFormat.Format32bppArgb })
             {
-                Assert.Equal(PixelFormat.Format8bppIndexed, gray.PixelFormat);
-                Assert.Equal(300, gray.HorizontalResolution);
-                AssertColor(150, 150, 150, gray.GetPixel(4, 2));
+                Bitmap colour = Filled(5, 3, Color.FromArgb(30, 90, 150), format);
+
+                foreach (Bitmap gray in new[] { ImageHelper.RGB2Gray(colour), ImageHelper.RgbToGray(colour) })
+                {
+                    Assert.Equal(PixelFormat.Format8bppIndexed, gray.PixelFormat);
+                    Assert.Equal(300, gray.HorizontalResolution);
+                    AssertColor(150, 150, 150, gray.GetPixel(1, 2));
+                    AssertColor(150, 150, 150, gray.GetPixel(4, 2));
+                }
+                Bitmap red = ImageHelper.RgbToGrayScale(colour);
+                Assert.Equal(PixelFormat.Format8bppIndexed, red.PixelFormat);
+                AssertColor(30, 30, 30, red.GetPixel(1, 2));
+                AssertColor(30, 30, 30, red.GetPixel(4, 2));
             }
-            Bitmap red = ImageHelper.RgbToGrayScale(colour);
-            Assert.Equal(PixelFormat.Format8bppIndexed, red.PixelFormat);
-            AssertColor(30, 30, 30, red.GetPixel(4, 2));
 
             Bitmap created = ImageHelper.CreateGrayscaleImage(2, 2, 200);
             Assert.Equal(200, created.VerticalResolution);

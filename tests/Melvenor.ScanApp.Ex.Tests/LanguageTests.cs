@@ -45,6 +45,17 @@ namespace Melvenor.ScanApp.Ex.Tests
             Assert.Equal("Document Scanner", english.Title);
             Assert.Equal("Scan Mode", english.ScanPattern);
             Assert.Equal("Scanning from the ADF does not support 1200 DPI.", english.HintMsg36);
+
+            // Comments in the file are not texts, however many there are.
+            XmlDocument doc = new XmlDocument();
+            doc.Load(English());
+            doc.DocumentElement.PrependChild(doc.CreateComment("menus"));
+            doc.DocumentElement.AppendChild(doc.CreateComment("messages"));
+            doc.Save(LanguageFile("commented"));
+            Global.SystemLanguage = "commented";
+            LanguageHelper commented = new LanguageHelper();
+            File.Delete(LanguageFile("commented"));
+            Assert.Equal("Document Scanner", commented.Title);
         }
 
         [Fact]

@@ -31,6 +31,12 @@ namespace Melvenor.ScanApp.Ex.Tests
             return pages;
         }
 
+        /// <summary>Fails while the file is still open in this process.</summary>
+        private static void Released(string path)
+        {
+            new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+        }
+
         [Fact]
         public void ImageToPdfGivesAPagePerImage()
         {
@@ -39,6 +45,7 @@ namespace Melvenor.ScanApp.Ex.Tests
             ImageHelper.ImageToPdf(new[] { Png("a", Color.Red), Png("b", Color.Blue, 2000, 3000) }, pdf);
 
             Assert.Equal(2, Pages(pdf));
+            Released(pdf);
         }
 
         [Fact]
@@ -50,6 +57,7 @@ namespace Melvenor.ScanApp.Ex.Tests
 
             ImageHelper.InsertToOnePdf(two, merged, three);
             ImageHelper.CopyPDF(two, copy, null);
+            Released(merged);
 
             Assert.Equal(3, Pages(merged));
             Assert.Equal(2, Pages(copy));
