@@ -643,7 +643,7 @@ namespace Melvenor.ScanApp.Ex.Image
         }
 
         /// <summary>
-        /// Emgu 反色
+        /// Emgu 曝光
         /// </summary>
         /// <param name="b"></param>
         /// <param name="d"></param>
@@ -670,7 +670,7 @@ namespace Melvenor.ScanApp.Ex.Image
                     Emgu.CV.CvInvoke.Imread(input, Emgu.CV.CvEnum.LoadImageType.Unchanged))
                     {
                         Emgu.CV.Mat O = new Emgu.CV.Mat();
-                        PDG(I, O, d, sOutFile);
+                        AdjustExposure(I, O, d, sOutFile);
                         if (I != null) I.Dispose();
                         if (O != null) { O.Dispose(); O = null; }
                     }
@@ -690,14 +690,14 @@ namespace Melvenor.ScanApp.Ex.Image
         }
 
         /// <summary>
-        /// 反色实现
+        /// 曝光实现
         /// </summary>
         /// <param name="img1"></param>
         /// <param name="outImg"></param>
         /// <param name="pow"></param>
         /// <param name="file"></param>
         /// <returns></returns>
-        private static bool PDG(Emgu.CV.Mat img1, Emgu.CV.Mat outImg, double pow, string file)
+        private static bool AdjustExposure(Emgu.CV.Mat img1, Emgu.CV.Mat outImg, double pow, string file)
         {
             int rowsNumber = img1.Rows;
             int colsNumber = img1.Cols;
@@ -894,9 +894,9 @@ namespace Melvenor.ScanApp.Ex.Image
         {
             try
             {
-                int[] i = new int[256];
-                int white = 255;
-                int black = 0;
+                int[] histogram = new int[256];
+                int lowest = 255;
+                int highest = 0;
                 int newHB = -1;
                 int oldHB = -1;
                 //统计图片的所有亮度   
@@ -905,50 +905,50 @@ namespace Melvenor.ScanApp.Ex.Image
                     for (int k = 0; k < img1.Height; k++)
                     {
                         Color s = img1.GetPixel(j, k);
-                        i[s.R]++;
-                        if (s.R > black)
+                        histogram[s.R]++;
+                        if (s.R > highest)
                         {
                             //得到最大亮度值   
-                            black = s.R;
+                            highest = s.R;
                         }
-                        if (s.R < white)
+                        if (s.R < lowest)
                         {
                             //得到最小亮度值   
-                            white = s.R;
+                            lowest = s.R;
                         }
                     }
                 }
                 // The starting threshold is the midpoint between the lowest and highest red
                 // values; for a page spanning 20..230 it starts at 125.
-                newHB = (white + black) / 2;
+                newHB = (lowest + highest) / 2;
                 // Iterative intersection threshold: it repeats until the threshold stops changing,
                 // capped at 100 rounds in case it oscillates.
                 for (int e = 0; oldHB != newHB && e < 100; ++e)
                 {
                     oldHB = newHB;
-                    int sumWhite = 0;
-                    int amountWhite = 0;
-                    int sumBlack = 0;
-                    int amountBlack = 0;
+                    int sumLow = 0;
+                    int amountLow = 0;
+                    int sumHigh = 0;
+                    int amountHigh = 0;
                     // Averages the levels below the current threshold, and those above it up to
-                    // black, weighted by their pixel counts; the level equal to the threshold is
-                    // counted in neither group.
-                    for (int i2 = white; i2 < oldHB; ++i2)
+                    // the highest, weighted by their pixel counts; the level equal to the
+                    // threshold is counted in neither group.
+                    for (int level = lowest; level < oldHB; ++level)
                     {
-                        sumWhite += i[i2] * i2;
-                        amountWhite += i[i2];
+                        sumLow += histogram[level] * level;
+                        amountLow += histogram[level];
                     }
-                    // If no pixels fall in the range, for example a single-colour page where white
-                    // == black, this integer division throws DivideByZeroException, the catch logs
-                    // it, and the method returns null.
-                    int whiteHB = sumWhite / amountWhite;
-                    for (int i3 = oldHB + 1; i3 <= black; ++i3)
+                    // If no pixels fall in the range, for example a single-colour page where
+                    // lowest == highest, this integer division throws DivideByZeroException, the
+                    // catch logs it, and the method returns null.
+                    int lowHB = sumLow / amountLow;
+                    for (int level = oldHB + 1; level <= highest; ++level)
                     {
-                        sumBlack += i[i3] * i3;
-                        amountBlack += i[i3];
+                        sumHigh += histogram[level] * level;
+                        amountHigh += histogram[level];
                     }
-                    int blackHB = sumBlack / amountBlack;
-                    newHB = (int)((whiteHB + blackHB) / 2);
+                    int highHB = sumHigh / amountHigh;
+                    newHB = (int)((lowHB + highHB) / 2);
                 }
 
                 //根据阈值绘制黑白图片   
@@ -1388,7 +1388,7 @@ namespace Melvenor.ScanApp.Ex.Image
                 System.Runtime.InteropServices.Marshal.Copy(pixels, 0, Scan0, nVal);
 
                 original.UnlockBits(bmpData);
-                Bitmap retbitmap = BuiltGrayBitmap(rawValues, width, height);
+                Bitmap retbitmap = BuildGrayBitmap(rawValues, width, height);
                 retbitmap.SetResolution(original.HorizontalResolution, original.VerticalResolution);
                 return retbitmap;
             }
@@ -1396,7 +1396,7 @@ namespace Melvenor.ScanApp.Ex.Image
             return null;
         } //end RgbToGrayScale
 
-        private static Bitmap BuiltGrayBitmap(byte[] rawValues, int width, int height)
+        private static Bitmap BuildGrayBitmap(byte[] rawValues, int width, int height)
         {
             Bitmap bitmap = new Bitmap(width, height, PixelFormat.Format8bppIndexed);
             BitmapData bmpData = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format8bppIndexed);
@@ -1434,7 +1434,7 @@ namespace Melvenor.ScanApp.Ex.Image
             }
             bitmap.Palette = monoColorPal;
             return bitmap;
-        } //end BuiltGrayBitmap
+        } //end BuildGrayBitmap
         #endregion RGBToGRAY
 
         #region 二值化
@@ -1715,12 +1715,12 @@ namespace Melvenor.ScanApp.Ex.Image
             OperatingSystem os = Environment.OSVersion;
             //只有当前系统的描述为xp时才会返回true  
             PlatformID id = os.Platform;
-            int i = os.Version.Major;
-            int j = os.Version.Minor;
+            int major = os.Version.Major;
+            int minor = os.Version.Minor;
             // Windows XP is NT 5.1 only; XP x64 and Server 2003 report 5.2 and are not included.
             if
             (
-               id == PlatformID.Win32NT && i == 5 && j == 1
+               id == PlatformID.Win32NT && major == 5 && minor == 1
             )
                 return true;
             else
