@@ -948,7 +948,7 @@ namespace Melvenor.ScanApp.Ex.Image
                         amountHigh += histogram[level];
                     }
                     int highHB = sumHigh / amountHigh;
-                    newHB = (int)((lowHB + highHB) / 2);
+                    newHB = (lowHB + highHB) / 2;
                 }
 
                 //根据阈值绘制黑白图片   
@@ -1178,7 +1178,7 @@ namespace Melvenor.ScanApp.Ex.Image
 
             // Example: a 1920-pixel, 508 mm screen gives about 3.78 px/mm, so 10 mm becomes about
             // 37.8 px.
-            return ((double)Hpixels / (double)Hsize) * length;
+            return (double)Hpixels / Hsize * length;
         } //end MillimetersToPixelsWidth
 
         /// <summary>
@@ -1299,10 +1299,8 @@ namespace Melvenor.ScanApp.Ex.Image
             BitmapData bmpData = srcBitmap.LockBits(rect, ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
             Bitmap dstBitmap = CreateGrayscaleImage(width, height, srcBitmap.HorizontalResolution);
             BitmapData grayBmpData = dstBitmap.LockBits(rect, ImageLockMode.ReadWrite, PixelFormat.Format8bppIndexed);
-            IntPtr bmpPtr = bmpData.Scan0;
-            IntPtr grayBmpPtr = grayBmpData.Scan0;
-            byte* p = (byte*)(void*)bmpPtr;
-            byte* gp = (byte*)(void*)grayBmpPtr;
+            byte* p = (byte*)bmpData.Scan0;
+            byte* gp = (byte*)grayBmpData.Scan0;
 
             // Row padding of each buffer is skipped separately, because the 24bpp and 8bpp strides
             // differ: for width 5 they are 16 and 8, giving offsets of 1 and 3.
@@ -1378,7 +1376,7 @@ namespace Melvenor.ScanApp.Ex.Image
                         // Skips blue and green and keeps the third byte of each BGR triple, the
                         // red channel; the bits are locked as 24bpp, 3 bytes per pixel.
                         nPos += 2;
-                        rawValues[nRawPos++] = (byte)(pixels[nPos++]);
+                        rawValues[nRawPos++] = pixels[nPos++];
                     }
                     nPos += offset;
                 }
@@ -1468,7 +1466,7 @@ namespace Melvenor.ScanApp.Ex.Image
                             // bit, so pixel x sits in byte x/8 under mask 0x80 >> (x % 8); for
                             // example x = 10 sets bit 0x20 of byte 1.
                             byte* pB = dstRow + (dDstStride + x / 8);
-                            *pB = (byte)(*pB | (byte)(0x80 >> (x % 8)));
+                            *pB = (byte)(*pB | (0x80 >> (x % 8)));
                         }
 
                 srcBmp.UnlockBits(srcBmpData);
@@ -1498,7 +1496,7 @@ namespace Melvenor.ScanApp.Ex.Image
         /// <returns></returns>
         public static Bitmap CreateBitmapForFile(string path)
         {
-            System.Drawing.Image returnImage = null;
+            Bitmap returnImage = null;
 
             try
             {
@@ -1513,7 +1511,7 @@ namespace Melvenor.ScanApp.Ex.Image
                 LogHelper.Init().WriterLog(ex.ToString());
             }
 
-            return (Bitmap)returnImage;
+            return returnImage;
         } //end
 
         public static void SetJpegResolution(string path, int dpi)
